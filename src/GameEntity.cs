@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameEntity : Entity {
+    internal Game game;
+
+    public override void Initialize(Entity parent) {
+        base.Initialize(parent);
+        game = (Game)GetRootEntity();
+    }
+}

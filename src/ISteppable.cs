@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ISteppable
+{
+    void Step();
+    void FixedStep();
+}
