@@ -364,6 +364,10 @@ public class TilePainter : EditorEntity
             }
 
             editor.grid = null;
+            minX = float.MaxValue;
+            maxX = float.MinValue;
+            minY = float.MaxValue;
+            maxY = float.MinValue;
         }
     }
 
