@@ -34,16 +34,9 @@ public class Pikeman : KillableEntity {
     public override void FixedStep() {
         base.FixedStep();
 
-        float xl = game.reticule.transform.position.y - transform.position.y;
-        float yl = game.reticule.transform.position.x - transform.position.x;
-
-        float theta = Mathf.Atan2(xl, yl) * Mathf.Rad2Deg;
-        float diff = theta - transform.eulerAngles.z;
-        if (diff <= -180f) {
-            diff += 360;
-        }
-
-        rb.rb.angularVelocity = diff * 3;
+        Vector3 toReticule = game.reticule.transform.position - transform.position;
+        float diff = Mathf.Atan2(toReticule.y, toReticule.x) * Mathf.Rad2Deg - transform.eulerAngles.z;
+        rb.rb.angularVelocity = (diff <= -180f ? diff + 360 : diff) * 3;
 
         if (isCharging) {
             rb.rb.AddForce(transform.right * chargeForce);
