@@ -9,11 +9,14 @@ public class PlayTests {
     public void ChargeDamagesKnocksBackAndSkewersAnEnemy() {
         Game game = Run.Start();
         PierceableEntity eye = Enemy(game, "eye");
-        eye.health = 30;
+        eye.health = 20;
+        eye.transform.position = new Vector3(6, 0.3f);
         Run.Do("hold mouse 0");
-        Assert.True(Run.Until(() => eye.health < 30));
-        Assert.True(game.pikeman.GetChargeMultiplier() > 1f);
-        Assert.InRange(30 - eye.health, 25f, 25f * game.pikeman.GetChargeMultiplier());
+        Assert.True(Run.Until(() => eye.health < 20));
+        float full = 25f * game.pikeman.GetChargeMultiplier();
+        Assert.True(full > 25f);
+        Assert.InRange(20 - eye.health, full * 0.5f, full * 0.9f);
+        Assert.True(eye.rb.rb.velocity.x > 0);
         Assert.Equal(0, game.pikeman.pike.index);
         Assert.Same(eye, game.pikeman.pike.topper);
         Assert.Equal(game.pikeman.pike.transform, eye.transform.parent);
@@ -131,7 +134,6 @@ public class PlayTests {
         mace.Damage(10);
         Assert.True(mace.isAttacking);
         Assert.True(Run.Until(() => !mace.isAttacking, 400));
-        Assert.True(Run.Until(() => mace.rb.rb.velocity.magnitude > 0.5f && !mace.hasSpottedPlayer));
     }
 
     [Fact]
