@@ -16,8 +16,6 @@ namespace UnityEngine {
         public static bool GetKeyDown(string name) => down.Contains(name);
         public static bool GetKeyUp(string name) => up.Contains(name);
         public static bool GetKey(KeyCode key) => GetKey(Name(key));
-        public static bool GetKeyDown(KeyCode key) => GetKeyDown(Name(key));
-        public static bool GetKeyUp(KeyCode key) => GetKeyUp(Name(key));
         public static bool GetMouseButton(int button) => GetKey("mouse " + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown("mouse " + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp("mouse " + button);

@@ -45,7 +45,6 @@ namespace UnityEngine {
         }
 
         public Vector3 right => Turn(new Vector3(1, 0), angle);
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
