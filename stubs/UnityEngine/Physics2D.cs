@@ -78,7 +78,7 @@ namespace UnityEngine {
     public static class Physics2D {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() => Engine.Active<Collider2D>().Where(c => c.body == null || c.body.simulated).ToList();
+        static List<Collider2D> Colliders(int layerMask = ~0) => Engine.Active<Collider2D>().Where(c => (c.body == null || c.body.simulated) && (layerMask & (1 << c.gameObject.layer)) != 0).ToList();
 
         internal static void Step() {
             foreach (Rigidbody2D rb in Engine.Active<Rigidbody2D>().Where(rb => rb.simulated)) rb.Step(Time.deltaTime);
@@ -110,7 +110,7 @@ namespace UnityEngine {
             Vector2 dir = direction.normalized;
             float best = float.MaxValue;
             var hit = new RaycastHit2D();
-            foreach (Collider2D c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
+            foreach (Collider2D c in Colliders(layerMask)) {
                 Vector2 m = origin - (Vector2)c.transform.position;
                 float b = Vector2.Dot(m, dir), e = Vector2.Dot(m, m) - c.radius * c.radius, disc = b * b - e;
                 float t = e <= 0 ? 0 : b > 0 || disc < 0 ? float.MaxValue : -b - (float)Math.Sqrt(disc);
@@ -123,7 +123,7 @@ namespace UnityEngine {
         }
 
         public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask) {
-            Collider2D[] found = Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Holds(point)).Take(results.Length).ToArray();
+            Collider2D[] found = Colliders(layerMask).Where(c => c.Holds(point)).Take(results.Length).ToArray();
             found.CopyTo(results, 0);
             return found.Length;
         }
