@@ -150,20 +150,20 @@ public class GameEditor : GameEntity {
         int maxX = BytesToInt(ReadBytes(data, 4, 4));
         int minY = BytesToInt(ReadBytes(data, 4, 8));
         int maxY = BytesToInt(ReadBytes(data, 4, 12));
-        int width = maxY - minY + 1;
-        int height = maxX - minX + 1;
+        int height = maxY - minY + 1;
+        int width = maxX - minX + 1;
 
         painter.minX = minX;
         painter.maxX = maxX;
         painter.minY = minY;
         painter.maxY = maxY;
 
-        tiles = new Tile[width][];
+        tiles = new Tile[height][];
 
-        for (int y = 0; y < width; y++) {
-            tiles[y] = new Tile[height];
-            for (int x = 0; x < height; x++) {
-                int offset = 16 + (y * height + x) * SIZE;
+        for (int y = 0; y < height; y++) {
+            tiles[y] = new Tile[width];
+            for (int x = 0; x < width; x++) {
+                int offset = 16 + (y * width + x) * SIZE;
                 int tileID = BytesToInt(ReadBytes(data, 4, offset));
 
                 if (tileID >= 0) {
@@ -219,7 +219,7 @@ public class GameEditor : GameEntity {
     int BytesToInt(byte[] bytes) {
         int result = 0;
         for (int i = 0; i < 4; i++) {
-            result += bytes[i] << ((8 * i) & 31);
+            result += bytes[i] << (8 * i);
         }
 
         return result;
