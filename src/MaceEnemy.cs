@@ -4,9 +4,9 @@ public class MaceEnemy : EnemyEntity {
     public float perceptionRadius = 4f;
     internal bool hasSpottedPlayer;
     internal bool isAttacking;
-    private float random = 1f;
+    private float spinDirection = 1f;
 
-    private float salt;
+    private float spin;
 
     private float rage;
 
@@ -21,7 +21,7 @@ public class MaceEnemy : EnemyEntity {
             if (collided.isLaunching && collided.health <= 0) {
                 if (collided.rb.rb.velocity.magnitude > 0.1f) {
                     isAttacking = true;
-                    salt = 3f;
+                    spin = 3f;
                     attackLength = 0;
                     rage = 3;
                 }
@@ -37,20 +37,20 @@ public class MaceEnemy : EnemyEntity {
                 attackLength += Time.deltaTime;
 
                 if (attackLength < 5) {
-                    salt = Mathf.Clamp01(salt + Time.deltaTime);
+                    spin = Mathf.Clamp01(spin + Time.deltaTime);
                 } else {
-                    salt = Mathf.Clamp01(salt - Time.deltaTime);
+                    spin = Mathf.Clamp01(spin - Time.deltaTime);
 
-                    rage = 1f + salt;
+                    rage = 1f + spin;
 
-                    if (salt == 0) {
+                    if (spin == 0) {
                         isAttacking = false;
                         rage = 0f;
                     }
                 }
 
-                rb.rb.AddTorque(5f * salt * Mathf.Clamp(rage, 1f, 2f) * random);
-                rb.rb.AddForce(((Vector2)(game.pikeman.transform.position - transform.position).normalized * 12f * Mathf.Clamp(rage, 1f, 3f)));
+                rb.rb.AddTorque(5f * spin * Mathf.Clamp(rage, 1f, 2f) * spinDirection);
+                rb.rb.AddForce((game.pikeman.transform.position - transform.position).normalized * 12f * Mathf.Clamp(rage, 1f, 3f));
             } else {
                 TrackPikeman();
                 if (!hasSpottedPlayer) {
@@ -63,7 +63,7 @@ public class MaceEnemy : EnemyEntity {
                 }
 
                 if (hasSpottedPlayer) {
-                    rb.rb.AddForce((Vector2)(game.pikeman.transform.position - transform.position).normalized * 6f);
+                    rb.rb.AddForce((game.pikeman.transform.position - transform.position).normalized * 6f);
 
                     RaycastHit2D hit = Physics2D.Raycast(transform.position,
                     game.pikeman.transform.position - transform.position,
@@ -83,7 +83,7 @@ public class MaceEnemy : EnemyEntity {
         if (!isAttacking) {
             attackLength = 0;
 
-            random = 2f * Mathf.Round(UnityEngine.Random.value) - 1f;
+            spinDirection = 2f * Mathf.Round(Random.value) - 1f;
         }
 
         isAttacking = true;
@@ -94,15 +94,15 @@ public class MaceEnemy : EnemyEntity {
         isAttacking = false;
         attackLength = 0;
         rage = 0;
-        salt = 0;
+        spin = 0;
     }
     #endregion
 
     void TrackPikeman() {
-        float xl = game.pikeman.transform.position.y - transform.position.y;
-        float yl = game.pikeman.transform.position.x - transform.position.x;
+        float dy = game.pikeman.transform.position.y - transform.position.y;
+        float dx = game.pikeman.transform.position.x - transform.position.x;
 
-        float theta = Mathf.Atan2(xl, yl) * Mathf.Rad2Deg;
+        float theta = Mathf.Atan2(dy, dx) * Mathf.Rad2Deg;
         float diff = theta - transform.eulerAngles.z;
         if (diff <= -180f) {
             diff += 360;
