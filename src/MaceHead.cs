@@ -5,7 +5,7 @@ public class MaceHead : DefaultHead {
         float chargeTime = game.pikeman.GetChargeTime();
         float damage =  ((Mathf.Abs(game.pikeman.rb.rb.angularVelocity * 0.4f) * game.pikeman.GetChargeMultiplier()) + chargeTime * 10) * enemy.GetArmor();
 
-        enemy.rb.rb.AddForce((Vector2)((enemy.transform.position - base.transform.position).normalized * Mathf.Clamp(Mathf.Abs(game.pikeman.rb.rb.angularVelocity / 400) + chargeTime,  0f, 1.25f)), ForceMode2D.Impulse);
+        enemy.rb.rb.AddForce((enemy.transform.position - transform.position).normalized * Mathf.Clamp(Mathf.Abs(game.pikeman.rb.rb.angularVelocity / 400) + chargeTime,  0f, 1.25f), ForceMode2D.Impulse);
 
         if (enemy.health > 0) {
             game.pikeman.pike.topper.Decay(damage / enemy.GetArmor());
@@ -20,7 +20,7 @@ public class MaceHead : DefaultHead {
         float chargeTime = game.pikeman.GetChargeTime();
         float damage = (Mathf.Abs(game.pikeman.rb.rb.angularVelocity * 0.6f) * game.pikeman.GetChargeMultiplier()) + chargeTime * 10;
 
-        obstacle.rb.rb.AddForce((Vector2)((obstacle.transform.position - base.transform.position).normalized * Mathf.Clamp(Mathf.Abs(game.pikeman.rb.rb.angularVelocity / 360) + chargeTime, 0f, 1.4f)), ForceMode2D.Impulse);
+        obstacle.rb.rb.AddForce((obstacle.transform.position - transform.position).normalized * Mathf.Clamp(Mathf.Abs(game.pikeman.rb.rb.angularVelocity / 360) + chargeTime, 0f, 1.4f), ForceMode2D.Impulse);
         obstacle.Damage(damage * GetBaseDamageMultiplier());
 
         if (obstacle.health <= 0) {
