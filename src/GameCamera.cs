@@ -41,7 +41,7 @@ public class GameCamera : GameEntity {
                                       transform.position.y + (sum.y - transform.position.y) * mag); 
         }
 
-        cam.orthographicSize += (float)(orthographicSize - cam.orthographicSize) * Mathf.Clamp01(0.2f * game.relativeRefreshRatio);
+        cam.orthographicSize += (orthographicSize - cam.orthographicSize) * Mathf.Clamp01(0.2f * game.relativeRefreshRatio);
         ratio = (cam.orthographicSize - minZoom) / (maxZoom - minZoom);
     }
     #endregion
