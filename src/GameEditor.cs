@@ -235,10 +235,10 @@ public class GameEditor : GameEntity {
     }
 
     public void UpdateModeIndex() {
-        StartCoroutine(Fuck());
+        StartCoroutine(UpdateModeSelectors());
     }
 
-    IEnumerator Fuck() {
+    IEnumerator UpdateModeSelectors() {
         EditorUI ui = game.canvas.editorUI;
         modeIndex = ui.modeSelector.dropdown.value;
 
