@@ -126,15 +126,15 @@ public class TilePainter : EditorEntity
 
         float width = right.transform.localPosition.x - left.transform.localPosition.x;
         float height = up.transform.localPosition.y - down.transform.localPosition.y;
-        float paintModeLocalX = (left.transform.localPosition.x + right.transform.localPosition.x) * 0.5f;
-        float paintModeLocalY = (up.transform.localPosition.y + down.transform.localPosition.y) * 0.5f;
+        float centerLocalX = (left.transform.localPosition.x + right.transform.localPosition.x) * 0.5f;
+        float centerLocalY = (up.transform.localPosition.y + down.transform.localPosition.y) * 0.5f;
 
         area.SetLocalScale(width, height);
-        left.SetLocalPosition(left.transform.localPosition.x, paintModeLocalY);
-        right.SetLocalPosition(right.transform.localPosition.x, paintModeLocalY);
-        up.SetLocalPosition(paintModeLocalX, up.transform.localPosition.y);
-        down.SetLocalPosition(paintModeLocalX, down.transform.localPosition.y);
-        root.SetLocalPosition(paintModeLocalX, paintModeLocalY);
+        left.SetLocalPosition(left.transform.localPosition.x, centerLocalY);
+        right.SetLocalPosition(right.transform.localPosition.x, centerLocalY);
+        up.SetLocalPosition(centerLocalX, up.transform.localPosition.y);
+        down.SetLocalPosition(centerLocalX, down.transform.localPosition.y);
+        root.SetLocalPosition(centerLocalX, centerLocalY);
         area.transform.position = root.transform.position;
 
         if (Input.GetKey(KeyCode.Space))
@@ -261,15 +261,15 @@ public class TilePainter : EditorEntity
     {
         if (editor.grid != null)
         {
-            int maxSizeXIndex = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
-            int maxSizeYIndex = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
+            int firstIndexX = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
+            int firstIndexY = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
 
             for (int y = 0; y < (int)area.transform.localScale.y; y++)
             {
                 for (int x = 0; x < (int)area.transform.localScale.x; x++)
                 {
-                    int indexY = maxSizeYIndex + y;
-                    int indexX = maxSizeXIndex + x;
+                    int indexY = firstIndexY + y;
+                    int indexX = firstIndexX + x;
 
                     if (indexX >= 0 && indexX < editor.grid[0].Length && indexY >= 0 && indexY < editor.grid.Length)
                     {
@@ -287,15 +287,15 @@ public class TilePainter : EditorEntity
     {
         if (editor.grid != null)
         {
-            int maxSizeXIndex = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
-            int maxSizeYIndex = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
+            int firstIndexX = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
+            int firstIndexY = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
 
             for (int y = 0; y < (int)area.transform.localScale.y; y++)
             {
                 for (int x = 0; x < (int)area.transform.localScale.x; x++)
                 {
-                    int indexY = maxSizeYIndex + y;
-                    int indexX = maxSizeXIndex + x;
+                    int indexY = firstIndexY + y;
+                    int indexX = firstIndexX + x;
 
                     if (indexX >= 0 && indexX < editor.grid[0].Length && indexY >= 0 && indexY < editor.grid.Length)
                     {
@@ -316,15 +316,15 @@ public class TilePainter : EditorEntity
     {
         if (editor.grid != null)
         {
-            int maxSizeXIndex = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
-            int maxSizeYIndex = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
+            int firstIndexX = Mathf.FloorToInt(root.transform.position.x + 0.5f - minX - area.transform.localScale.x * 0.5f);
+            int firstIndexY = (int)(maxY - root.transform.position.y + 0.5f - area.transform.localScale.y * 0.5f);
 
             for (int y = 0; y < (int)area.transform.localScale.y; y++)
             {
                 for (int x = 0; x < (int)area.transform.localScale.x; x++)
                 {
-                    int indexY = maxSizeYIndex + y;
-                    int indexX = maxSizeXIndex + x;
+                    int indexY = firstIndexY + y;
+                    int indexX = firstIndexX + x;
 
                     if (indexX >= 0 && indexX < editor.grid[0].Length && indexY >= 0 && indexY < editor.grid.Length)
                     {
